@@ -54,25 +54,38 @@ namespace ConsumingDaemon
                 str = str.Replace(mat.Value, "<Person xmlns=\"http://schemas.datacontract.org/2004/07/RESTFulDaemon\">");
             }
             AutoResetEvent arEvent = new AutoResetEvent(false);
+            Exception streamError = null;
             byte[] buffer = Encoding.Default.GetBytes(str);
             request.ContentLength = buffer.Length;
             request.ContentType = "text/xml";
             request.BeginGetRequestStream(iar =>
             {
-                Stream rs = request.EndGetRequestStream(iar);
-                rs.Write(buffer, 0, buffer.Length);
-                rs.Close();
+                try
+                {
+                    Stream rs = request.EndGetRequestStream(iar);
+                    rs.Write(buffer, 0, buffer.Length);
+                    rs.Close();
+                }
+                catch (Exception ex)
+                {
+                    streamError = ex;
+                }
                 arEvent.Set();
             }, null);
 
             arEvent.WaitOne();
+            if (streamError != null)
+            {
+                MessageBox.Show(streamError.Message);
+                return;
+            }
 
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-            StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.Default);
-            string text2 = reader.ReadToEnd();
-            MessageBox.Show(text2);
-            reader.Close();
-            response.Close();
+            using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.Default))
+            {
+                string text2 = reader.ReadToEnd();
+                MessageBox.Show(text2);
+            }
 
             #endregion
         }
@@ -86,19 +99,26 @@ namespace ConsumingDaemon
         {
             #region 返回所有Person
 
-            WebClient wc = new WebClient();
-            wc.Headers["Content-type"] = "application/json";
-            byte[] buff = wc.DownloadData("http://localhost:11126/RESTService");
-            MemoryStream stream1 = new MemoryStream();
-            stream1 = new MemoryStream(buff);
-            DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(List<Person>));
-            List<Person> personList = jsonDCS.ReadObject(stream1) as List<Person>;
-            string tempStr = string.Empty;
-            foreach (Person per in personList)
+            try
             {
-                tempStr += per.ID + "--";
+                WebClient wc = new WebClient();
+                wc.Headers["Content-type"] = "application/json";
+                byte[] buff = wc.DownloadData("http://localhost:11126/RESTService");
+                MemoryStream stream1 = new MemoryStream();
+                stream1 = new MemoryStream(buff);
+                DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(List<Person>));
+                List<Person> personList = jsonDCS.ReadObject(stream1) as List<Person>;
+                string tempStr = string.Empty;
+                foreach (Person per in personList)
+                {
+                    tempStr += per.ID + "--";
+                }
+                MessageBox.Show(tempStr);
             }
-            MessageBox.Show(tempStr);
+            catch (WebException ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
 
             #endregion
         }
@@ -113,9 +133,21 @@ namespace ConsumingDaemon
             #region 根据ID返回Person
 
             string id = txtGet.Text;
-            var result = GetOneByID(id);
+            try
+            {
+                var result = GetOneByID(id);
+                if (result == null)
+                {
+                    MessageBox.Show("No person has the ID " + id);
+                    return;
+                }
 
-            MessageBox.Show(result.ID + "|" + result.Name + "|" + result.Age + "|" + result.Address);
+                MessageBox.Show(result.ID + "|" + result.Name + "|" + result.Age + "|" + result.Address);
+            }
+            catch (WebException ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
 
             #endregion
         }
@@ -125,6 +157,10 @@ namespace ConsumingDaemon
             WebClient wc = new WebClient();
             wc.Headers["Content-type"] = "application/json";
             byte[] buff = wc.DownloadData("http://localhost:11126/RESTService/" + id);
+            if (buff.Length == 0)
+            {
+                return null;
+            }
             MemoryStream stream1 = new MemoryStream();
             stream1 = new MemoryStream(buff);
             DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(Person));
@@ -142,16 +178,28 @@ namespace ConsumingDaemon
             #region 更新Person
 
             string id = txtUpdate.Text;
-            var per = GetOneByID(id);
+            try
+            {
+                var per = GetOneByID(id);
+                if (per == null)
+                {
+                    MessageBox.Show("No person has the ID " + id);
+                    return;
+                }
 
-            WebClient wc = new WebClient();
-            wc.Headers["Content-type"] = "application/json";
-            MemoryStream perStream = new MemoryStream();
-            DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(Person));
-            jsonDCS.WriteObject(perStream, per);
-            byte[] buff = wc.UploadData("http://localhost:11126/RESTService/", "PUT", perStream.ToArray());
+                WebClient wc = new WebClient();
+                wc.Headers["Content-type"] = "application/json";
+                MemoryStream perStream = new MemoryStream();
+                DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(Person));
+                jsonDCS.WriteObject(perStream, per);
+                byte[] buff = wc.UploadData("http://localhost:11126/RESTService/", "PUT", perStream.ToArray());
 
-            MessageBox.Show(Encoding.Default.GetString(buff));
+                MessageBox.Show(Encoding.Default.GetString(buff));
+            }
+            catch (WebException ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
 
             #endregion
         }
@@ -166,14 +214,21 @@ namespace ConsumingDaemon
             #region 删除Person
 
             string deletedID = txtDelete.Text;
-            WebClient wc = new WebClient();
-            wc.Headers["Content-type"] = "application/json";
-            MemoryStream perStream = new MemoryStream();
-            DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(string));
-            jsonDCS.WriteObject(perStream, deletedID);
-            byte[] buff = wc.UploadData("http://localhost:11126/RESTService/", "DELETE", perStream.ToArray());
+            try
+            {
+                WebClient wc = new WebClient();
+                wc.Headers["Content-type"] = "application/json";
+                MemoryStream perStream = new MemoryStream();
+                DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(string));
+                jsonDCS.WriteObject(perStream, deletedID);
+                byte[] buff = wc.UploadData("http://localhost:11126/RESTService/", "DELETE", perStream.ToArray());
 
-            MessageBox.Show(Encoding.Default.GetString(buff));
+                MessageBox.Show(Encoding.Default.GetString(buff));
+            }
+            catch (WebException ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
 
             #endregion
         }

@@ -36,7 +36,11 @@ namespace RESTFulDaemon
 
         public string UpdatePerson(Person updatePerson)
         {
-            var person = persons.FirstOrDefault(e => e.ID.Equals(updatePerson.ID));
+            var person = persons.FirstOrDefault(e => updatePerson != null && e.ID.Equals(updatePerson.ID));
+            if (person == null)
+            {
+                return "Person not found";
+            }
             person.Name = updatePerson.Name + "[updated]";
             person.Age = updatePerson.Age + "[updated]";
             person.Address = updatePerson.Address + "[updated]";
