@@ -104,8 +104,7 @@ namespace ConsumingDaemon
                 WebClient wc = new WebClient();
                 wc.Headers["Content-type"] = "application/json";
                 byte[] buff = wc.DownloadData("http://localhost:11126/RESTService");
-                MemoryStream stream1 = new MemoryStream();
-                stream1 = new MemoryStream(buff);
+                MemoryStream stream1 = new MemoryStream(buff);
                 DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(List<Person>));
                 List<Person> personList = jsonDCS.ReadObject(stream1) as List<Person>;
                 string tempStr = string.Empty;
@@ -161,8 +160,7 @@ namespace ConsumingDaemon
             {
                 return null;
             }
-            MemoryStream stream1 = new MemoryStream();
-            stream1 = new MemoryStream(buff);
+            MemoryStream stream1 = new MemoryStream(buff);
             DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(Person));
             Person person = jsonDCS.ReadObject(stream1) as Person;
             return person;
