@@ -83,8 +83,8 @@ namespace ConsumingDaemon
             using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
             using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.Default))
             {
-                string text2 = reader.ReadToEnd();
-                MessageBox.Show(text2);
+                string responseText = reader.ReadToEnd();
+                MessageBox.Show(responseText);
             }
 
             #endregion
@@ -104,9 +104,9 @@ namespace ConsumingDaemon
                 WebClient wc = new WebClient();
                 wc.Headers["Content-type"] = "application/json";
                 byte[] buff = wc.DownloadData("http://localhost:11126/RESTService");
-                MemoryStream stream1 = new MemoryStream(buff);
+                MemoryStream stream = new MemoryStream(buff);
                 DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(List<Person>));
-                List<Person> personList = jsonDCS.ReadObject(stream1) as List<Person>;
+                List<Person> personList = jsonDCS.ReadObject(stream) as List<Person>;
                 string tempStr = string.Empty;
                 foreach (Person per in personList)
                 {
@@ -160,9 +160,9 @@ namespace ConsumingDaemon
             {
                 return null;
             }
-            MemoryStream stream1 = new MemoryStream(buff);
+            MemoryStream stream = new MemoryStream(buff);
             DataContractJsonSerializer jsonDCS = new DataContractJsonSerializer(typeof(Person));
-            Person person = jsonDCS.ReadObject(stream1) as Person;
+            Person person = jsonDCS.ReadObject(stream) as Person;
             return person;
         }
 
